@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using WltIISManger;
+using RalmevelIISManger;
 using System.Text;
 
 namespace MelviVio
@@ -138,6 +138,16 @@ namespace MelviVio
             sb.Append("USE WMSSystem; ");
             sb.Append("IF NOT EXISTS(select * from dbo.sysobjects where id = object_id('FilterRowFunction') and OBJECTPROPERTY(id,'IsUserTable') = 1) ");
             sb.Append("Create table FilterRowFunction(id varchar(64) not null, version varchar(64) null, Hospitalcode nvarchar(512) null,nav1 nvarchar(128) null,nav2 nvarchar(128) null, ParentCode nvarchar(128) null, FormCode nvarchar(128) null, DataRange nvarchar(128) null,RelationList nvarchar(128) null,Memo nvarchar(255) null) ON [PRIMARY] ");
+            ret = SQLDBManger.getDbHelper("WMSSystem").ExecuteSql(sb.ToString());
+
+            // ZTCode 表及主题视图 ZTInfo
+            sb = new StringBuilder();
+            sb.Append("USE WMSSystem; ");
+            sb.Append("IF NOT EXISTS(select * from dbo.sysobjects where id = object_id('ZTCode') and OBJECTPROPERTY(id,'IsUserTable') = 1) ");
+            sb.Append("Create table ZTCode(ID int identity(1,1) not null Constraint PK_ZTCode PRIMARY KEY, zt_name nvarchar(128) null, WebName nvarchar(128) null, MainPath nvarchar(256) null) ON [PRIMARY] ");
+            // CREATE VIEW 必须是批处理的第一条语句，所以经 EXEC 执行
+            sb.Append("IF NOT EXISTS(select * from dbo.sysobjects where id = object_id('ZTInfo') and OBJECTPROPERTY(id,'IsView') = 1) ");
+            sb.Append("EXEC('Create view ZTInfo as select ID, zt_name, WebName, MainPath from ZTCode') ");
             ret = SQLDBManger.getDbHelper("WMSSystem").ExecuteSql(sb.ToString());
 
             // Only the last batch's result decides the return value; earlier batches do not affect

@@ -44,7 +44,7 @@ namespace MelviVio
 Select ZT.ID As ID,ZT.zt_name As ZT_NAME
 ,WebName ,MainPath 
 From ZTInfo ZT
-", null);
+");
            
             dtZTInfo = SQLDBManger.getDbHelper("DefaultServer").Query(sql, parameters).Tables[0];
             int RowNum = 0;
@@ -144,7 +144,7 @@ From ZTInfo ZT
                                           };
                 string sql = string.Format(@"
 Delete ZTCode Where zt_name=@zt_name
-", null);
+");
                 int resultValud = SQLDBManger.getDbHelper("DefaultServer").ExecuteSql(sql, parameters);
                 MessageBox.Show("主题已经删除！");
                 getZTInfo();
