@@ -31,10 +31,10 @@ namespace MelviVio
             else
             {
                 resourceName = fr.Name + ".dll";
-                if (!fr.CultureInfo.Equals(System.Globalization.CultureInfo.InvariantCulture))
+                if (fr.CultureInfo != null && !fr.CultureInfo.Equals(System.Globalization.CultureInfo.InvariantCulture))
                 {
                     // Culture-specific assemblies are looked up with the culture as a prefix, e.g.
-                    // "zh-CN.Foo.dll".
+                    // "zh-CN.Foo.dll". A name without a culture has a null CultureInfo and keeps "Foo.dll".
                     resourceName = String.Format("{0}.{1}", fr.CultureInfo, resourceName);
                 }
                 if (resourceName.Contains("HZH_Controls")
