@@ -69,7 +69,7 @@ namespace MelviVio
                         SQLDBManger.getDbHelper("Master").ExecuteSql(createsql);
                         // The result is not used, so a failed table step cannot be seen by the
                         // caller.
-                        bool flag = NewCreateDB();
+                        NewCreateDB();
                     }
                     catch
                     {

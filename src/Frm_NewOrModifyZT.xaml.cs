@@ -39,7 +39,7 @@ namespace MelviVio
             string mainPath = txtMainPath.Text.Trim();
             if (ztName == "")
             {
-                MessageBoxResult mr = MessageBox.Show(@"请先输入主题名称。");
+                MessageBox.Show(@"请先输入主题名称。");
                 return;
             }
             try

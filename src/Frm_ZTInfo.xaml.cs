@@ -65,7 +65,7 @@ From ZTInfo ZT
             // Creating a theme needs IIS, so the check runs before the dialog opens.
             if (!RalmevelIISManger.IISManger.ExistIIS())
             {
-                MessageBoxResult mr = MessageBox.Show(@"请先安装IIS，详细操作请查看[使用说明-部署方案]中对应步骤。");
+                MessageBox.Show(@"请先安装IIS，详细操作请查看[使用说明-部署方案]中对应步骤。");
                 return;
             }
             Frm_NewOrModifyZT newzt = new Frm_NewOrModifyZT();
@@ -79,12 +79,12 @@ From ZTInfo ZT
         {
             if (clickIndex < 0)
             {
-                MessageBoxResult mr = MessageBox.Show(@"请先选中要修改的项。");
+                MessageBox.Show(@"请先选中要修改的项。");
                 return;
             }
             if (!RalmevelIISManger.IISManger.ExistIIS())
             {
-                MessageBoxResult mr = MessageBox.Show(@"请先安装IIS，详细操作请查看[使用说明-部署方案]中对应步骤。");
+                MessageBox.Show(@"请先安装IIS，详细操作请查看[使用说明-部署方案]中对应步骤。");
                 return;
             }
             Frm_NewOrModifyZT mozt = new Frm_NewOrModifyZT();
@@ -97,7 +97,7 @@ From ZTInfo ZT
         {
             if (clickIndex < 0)
             {
-                MessageBoxResult mr = MessageBox.Show(@"请先选中要删除的主题所在的行。");
+                MessageBox.Show(@"请先选中要删除的主题所在的行。");
                 return;
             }
             DataRow dr = dtZTInfo.Rows[clickIndex];
@@ -145,7 +145,7 @@ From ZTInfo ZT
                 string sql = string.Format(@"
 Delete ZTCode Where zt_name=@zt_name
 ");
-                int resultValud = SQLDBManger.getDbHelper("DefaultServer").ExecuteSql(sql, parameters);
+                SQLDBManger.getDbHelper("DefaultServer").ExecuteSql(sql, parameters);
                 MessageBox.Show("主题已经删除！");
                 getZTInfo();
             }

@@ -55,7 +55,7 @@ namespace MelviVio
                     return null;
                 }
                 byte[] buffer = new byte[stream.Length];
-                int read = stream.Read(buffer, 0, buffer.Length);
+                stream.Read(buffer, 0, buffer.Length);
                 return Assembly.Load(buffer);
             }
         }
