@@ -25,11 +25,11 @@ namespace MelviVio
         {
             // The data and log files go under the application's run folder, so this folder must
             // exist before CREATE DATABASE names files inside it.
-            string appRunAddress = PubClass.AppRunAddress + "\\Database\\WltWMSSystem";
+            string databaseFolder = PubClass.AppRunAddress + "\\Database\\WltWMSSystem";
             
-            if (!System.IO.Directory.Exists(appRunAddress))
+            if (!System.IO.Directory.Exists(databaseFolder))
             {
-                System.IO.Directory.CreateDirectory(appRunAddress);
+                System.IO.Directory.CreateDirectory(databaseFolder);
             }
             
             try
@@ -47,7 +47,7 @@ namespace MelviVio
                     // Single quotes are doubled because the path is placed inside quoted FILENAME
                     // literals; a folder name with an apostrophe would otherwise end the literal
                     // early.
-                    string sqlPath = appRunAddress.Replace("'", "''");
+                    string sqlPath = databaseFolder.Replace("'", "''");
                     string[] parts = new string[5];
                     // {0} is filled with dbName by string.Format, giving logical file names
                     // WMSSystem and WMSSystem_log.

@@ -19,23 +19,22 @@ namespace MelviVio
         {
             Assembly exeAssembly = Assembly.GetExecutingAssembly();
             AssemblyName exeAssemblyName = exeAssembly.GetName();
-            string executableDotExe = exeAssemblyName.Name;
-            AssemblyName fr = new AssemblyName(args.Name);
+            AssemblyName assemblyName = new AssemblyName(args.Name);
             string resourceName = "";
             // Requests carrying the executable's own name are served from its compiled WPF
             // resources.
-            if (fr.Name.Contains(executableDotExe))
+            if (assemblyName.Name.Contains(exeAssemblyName.Name))
             {
                 resourceName = exeAssemblyName.Name + ".App.g.resources";
             }
             else
             {
-                resourceName = fr.Name + ".dll";
-                if (fr.CultureInfo != null && !fr.CultureInfo.Equals(System.Globalization.CultureInfo.InvariantCulture))
+                resourceName = assemblyName.Name + ".dll";
+                if (assemblyName.CultureInfo != null && !assemblyName.CultureInfo.Equals(System.Globalization.CultureInfo.InvariantCulture))
                 {
                     // Culture-specific assemblies are looked up with the culture as a prefix, e.g.
                     // "zh-CN.Foo.dll". A name without a culture has a null CultureInfo and keeps "Foo.dll".
-                    resourceName = String.Format("{0}.{1}", fr.CultureInfo, resourceName);
+                    resourceName = String.Format("{0}.{1}", assemblyName.CultureInfo, resourceName);
                 }
                 if (resourceName.Contains("HZH_Controls")
                     || resourceName.Contains(EmbeddedData.StringTable.GetString(2110))
